@@ -5,6 +5,7 @@ using System.Net.Http.Json;
 using System.Text.Json;
 using melvoRix.Context;
 using Microsoft.AspNetCore.Mvc.Testing;
+using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
@@ -22,6 +23,8 @@ public class ApiTests : IClassFixture<WebApplicationFactory<Program>>
     private const string Profile = "/api/Worker/AddUpdateWorkerProfile";
     private const string Education = "/api/Worker/AddUpdateWorkerEducation";
     private const string WorkHistory = "/api/Worker/AddUpdateWorkerWorkHistory";
+
+    private const string Md5OfSecret1 = "e52d98c459819a11775936d8dfbb7929";
 
     private readonly WebApplicationFactory<Program> _factory;
     private readonly HttpClient _client;
@@ -46,6 +49,10 @@ public class ApiTests : IClassFixture<WebApplicationFactory<Program>>
         var created = user with { email = NewEmail(), mobileNumber = NewMobile() };
         Answers(await Post(Register, created, admin.Token), "ok");
         Assert.Equal(admin.Id, Db(db => db.tbl_user.Single(u => u.Email == created.email).CreatedBy));
+        // The same password is stored salted: not as its MD5 hash, nor twice alike.
+        var hashes = Db(db => db.tbl_user.Where(u => u.Email == user.email || u.Email == created.email).Select(u => u.PassWordHash).ToList());
+        Assert.DoesNotContain(Md5OfSecret1, hashes);
+        Assert.NotEqual(hashes[0], hashes[1]);
     }
 
     [Fact]
@@ -55,6 +62,12 @@ public class ApiTests : IClassFixture<WebApplicationFactory<Program>>
         Assert.Equal(user.Id.ToString(), new JwtSecurityTokenHandler().ReadJwtToken(user.Token).Claims.Single(c => c.Type == "id").Value);
         Answers(await Post(Login, new { user.Email, password = "wrong" }), "Unauthorized");
         Answers(await Post(Login, new { email = NewEmail(), password = "secret1" }), "Unauthorized");
+
+        // A password stored as unsalted MD5 still logs in, and is then stored salted.
+        Db(db => db.tbl_user.Where(u => u.Id == user.Id).ExecuteUpdate(u => u.SetProperty(x => x.PassWordHash, Md5OfSecret1)));
+        Answers(await Post(Login, new { user.Email, password = "secret1" }), "ok");
+        Assert.NotEqual(Md5OfSecret1, Db(db => db.tbl_user.Single(u => u.Id == user.Id).PassWordHash));
+        Answers(await Post(Login, new { user.Email, password = "secret1" }), "ok");
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Identity;
 using Microsoft.Extensions.Configuration;
 using Microsoft.IdentityModel.Tokens;
 using System.IdentityModel.Tokens.Jwt;
@@ -14,6 +15,7 @@ namespace melvoRix.Repository
     {
         public readonly AppDbContext _dbContext;
         private readonly IConfiguration _configuration;
+        private readonly PasswordHasher<TblUser> _passwordHasher = new PasswordHasher<TblUser>();
 
         public AccountDA(AppDbContext context, IConfiguration configuration)
         {
@@ -52,8 +54,15 @@ namespace melvoRix.Repository
 
                 StringComparer comparer = StringComparer.OrdinalIgnoreCase;
 
-                if (0 == comparer.Compare(user.PassWordHash, passwordHashed))
+                // A password hash stored as unsalted MD5 is replaced by a salted one at its user's next login.
+                bool md5Matches = 0 == comparer.Compare(user.PassWordHash, passwordHashed);
+                if (md5Matches || _passwordHasher.VerifyHashedPassword(user, user.PassWordHash, model.Password) != PasswordVerificationResult.Failed)
                 {
+                    if (md5Matches)
+                    {
+                        user.PassWordHash = _passwordHasher.HashPassword(user, model.Password);
+                        _dbContext.SaveChanges();
+                    }
                     return new ApiResponseBO
                     {
                         ResponseCode = "ok",
@@ -79,10 +88,7 @@ namespace melvoRix.Repository
 
             if (!string.IsNullOrEmpty(model.PassWord))
             {
-                using (MD5 md5Hash = MD5.Create())
-                {
-                    passwordHashed = GetMd5HashWithMySecurityAlgo(md5Hash, model.PassWord);
-                }
+                passwordHashed = _passwordHasher.HashPassword(null, model.PassWord);
             }
 
             var newuser = new TblUser
@@ -131,10 +137,7 @@ namespace melvoRix.Repository
 
             if (!string.IsNullOrEmpty(model.NewPassword))
             {
-                using (MD5 md5Hash = MD5.Create())
-                {
-                    passwordHashed = GetMd5HashWithMySecurityAlgo(md5Hash, model.NewPassword);
-                }
+                passwordHashed = _passwordHasher.HashPassword(user, model.NewPassword);
             }
 
             user.PassWordHash = passwordHashed;

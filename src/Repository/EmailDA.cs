@@ -1,3 +1,4 @@
+using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Options;
 using System.Net;
 using System.Net.Mail;
@@ -9,10 +10,12 @@ namespace melvoRix.Repository
     public class EmailDA : IEmailDA
     {
         private readonly MailSettings _mailSettings;
+        private readonly ILogger<EmailDA> _logger;
 
-        public EmailDA(IOptions<MailSettings> mailSettingsOptions)
+        public EmailDA(IOptions<MailSettings> mailSettingsOptions, ILogger<EmailDA> logger)
         {
             _mailSettings = mailSettingsOptions.Value;
+            _logger = logger;
         }
 
         public bool SendMail(MailData mailData)
@@ -42,6 +45,7 @@ namespace melvoRix.Repository
                         }
                         catch (Exception ex2)
                         {
+                            _logger.LogError(ex2, "The mail to {EmailId} could not be sent", mailData.EmailId);
                             return false;
                         }
                     }
@@ -49,6 +53,7 @@ namespace melvoRix.Repository
             }
             catch (Exception ex)
             {
+                _logger.LogError(ex, "The mail to {EmailId} could not be sent", mailData.EmailId);
                 return false;
             }
         }
