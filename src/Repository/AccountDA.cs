@@ -76,13 +76,13 @@ namespace melvoRix.Repository
 
         public ApiResponseBO Register(RegisterModel model, TblUser loginUser)
         {
-            var guid = Guid.NewGuid();
-            var loginUserId = guid;
+            var createdBy = Guid.NewGuid();
+            var newUserId = createdBy;
             var passwordHashed = "";
 
             if (loginUser != null)
             {
-                guid = loginUser.Id;
+                createdBy = loginUser.Id;
             }
 
 
@@ -93,14 +93,14 @@ namespace melvoRix.Repository
 
             var newuser = new TblUser
             {
-                Id = loginUserId,
+                Id = newUserId,
                 UserTypeId = model.UserTypeId,
                 Email = model.Email,
                 FirstName = model.FirstName,
                 LastName = model.LastName,
                 MiddleName = model.MiddleName,
                 MobileNumber = model.MobileNumber,
-                CreatedBy = guid,
+                CreatedBy = createdBy,
                 IsCreatedByAdmin = model.IsCreatedbyAdmin,
                 PassWordHash = passwordHashed
             };
