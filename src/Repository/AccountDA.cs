@@ -206,23 +206,23 @@ namespace melvoRix.Repository
                 if (model.Id > 0)
                 {
 
-                    var user = _dbContext.tbl_user_bank_detail.Where(x => x.Id == model.Id).FirstOrDefault();
+                    var bankDetail = _dbContext.tbl_user_bank_detail.Where(x => x.Id == model.Id).FirstOrDefault();
 
-                    if (user != null)
+                    if (bankDetail != null)
                     {
 
-                        user.ModifiedDate = DateTime.Now;
-                        user.ModifiedBy = loginUser.Id;
-                        user.AccountNumber = model.AccountNumber;
-                        user.AccountType = model.AccountType;
-                        user.BankName = model.BankName;
-                        user.City = model.City;
-                        user.RoutingNumber = model.RoutingNumber;
-                        user.SocialSecurityNumber = model.SocialSecurityNumber;
-                        user.State = model.State;
-                        user.StreetAddress = model.StreetAddress;
-                        user.Zip = model.Zip;
-                        user.UserId = model.UserId;
+                        bankDetail.ModifiedDate = DateTime.Now;
+                        bankDetail.ModifiedBy = loginUser.Id;
+                        bankDetail.AccountNumber = model.AccountNumber;
+                        bankDetail.AccountType = model.AccountType;
+                        bankDetail.BankName = model.BankName;
+                        bankDetail.City = model.City;
+                        bankDetail.RoutingNumber = model.RoutingNumber;
+                        bankDetail.SocialSecurityNumber = model.SocialSecurityNumber;
+                        bankDetail.State = model.State;
+                        bankDetail.StreetAddress = model.StreetAddress;
+                        bankDetail.Zip = model.Zip;
+                        bankDetail.UserId = model.UserId;
 
 
                         _dbContext.SaveChanges();

@@ -238,19 +238,19 @@ namespace melvoRix.Repository
                 if (model.Id > 0)
                 {
 
-                    var user = _dbContext.tbl_worker_education.Where(x => x.Id == model.Id).FirstOrDefault();
+                    var education = _dbContext.tbl_worker_education.Where(x => x.Id == model.Id).FirstOrDefault();
 
-                    if (user != null)
+                    if (education != null)
                     {
 
-                        user.ModifiedDate = DateTime.Now;
-                        user.ModifiedBy = loginUser.Id;
-                        user.Address = model.Address;
-                        user.UserId = model.UserId;
-                        user.Degree = model.Degree;
-                        user.EducationType = model.EducationType;
-                        user.Name = model.Name;
-                        user.NumberOfYearsCompleted = model.NumberOfYearsCompleted;
+                        education.ModifiedDate = DateTime.Now;
+                        education.ModifiedBy = loginUser.Id;
+                        education.Address = model.Address;
+                        education.UserId = model.UserId;
+                        education.Degree = model.Degree;
+                        education.EducationType = model.EducationType;
+                        education.Name = model.Name;
+                        education.NumberOfYearsCompleted = model.NumberOfYearsCompleted;
 
                         _dbContext.SaveChanges();
 
@@ -283,19 +283,19 @@ namespace melvoRix.Repository
             {
                 if (model.Id > 0)
                 {
-                    var user = _dbContext.tbl_worker_work_history.Where(x => x.Id == model.Id).FirstOrDefault();
+                    var workHistory = _dbContext.tbl_worker_work_history.Where(x => x.Id == model.Id).FirstOrDefault();
 
-                    if (user != null)
+                    if (workHistory != null)
                     {
 
-                        user.ModifiedDate = DateTime.Now;
-                        user.ModifiedBy = loginUser.Id;
-                        user.UserId = model.UserId;
-                        user.Address = model.Address;
-                        user.FacilityName = model.FacilityName;
-                        user.Name = model.Name;
-                        user.Phone = model.Phone;
-                        user.Position = model.Position;
+                        workHistory.ModifiedDate = DateTime.Now;
+                        workHistory.ModifiedBy = loginUser.Id;
+                        workHistory.UserId = model.UserId;
+                        workHistory.Address = model.Address;
+                        workHistory.FacilityName = model.FacilityName;
+                        workHistory.Name = model.Name;
+                        workHistory.Phone = model.Phone;
+                        workHistory.Position = model.Position;
 
                         _dbContext.SaveChanges();
 
