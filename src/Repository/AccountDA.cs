@@ -26,16 +26,7 @@ namespace melvoRix.Repository
 
         public TblUser getUserByID(Guid Id)
         {
-            TblUser obj = null;
-
-            var q = _dbContext.tbl_user.Where(x => x.Id == Id).FirstOrDefault();
-
-            if (q != null)
-            {
-                obj = q;
-            }
-
-            return obj;
+            return _dbContext.tbl_user.Where(x => x.Id == Id).FirstOrDefault();
         }
 
         /// <summary>  
@@ -178,7 +169,7 @@ namespace melvoRix.Repository
         {
             var tokenHandler = new JwtSecurityTokenHandler();
 
-            var key = Encoding.ASCII.GetBytes(_configuration["AppSettings:Secret"].ToString());
+            var key = Encoding.ASCII.GetBytes(_configuration["AppSettings:Secret"]);
 
             var tokenDescriptor = new SecurityTokenDescriptor
             {
@@ -188,8 +179,8 @@ namespace melvoRix.Repository
                         new Claim("fname", obj.FirstName),
                         new Claim("lname", obj.LastName),
                         new Claim("typeid", obj.UserTypeId.ToString()),
-                        new Claim("email", obj.Email.ToString()),
-                        new Claim("mobile", obj.MobileNumber.ToString()),
+                        new Claim("email", obj.Email),
+                        new Claim("mobile", obj.MobileNumber),
                 }),
                 Expires = DateTime.UtcNow.AddDays(1),
                 SigningCredentials = new SigningCredentials(new SymmetricSecurityKey(key),
